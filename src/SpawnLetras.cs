@@ -56,9 +56,9 @@ public class SpawnLetras : MonoBehaviour
             }
         }
         
-        // GetKey is true on every frame the key is held. Holding F adds another repeating spawn
-        // schedule on each of those frames.
-        if(Input.GetKey(KeyCode.F))
+        // GetKeyDown is true only on the frame F is pressed, so each press adds one repeating
+        // spawn schedule.
+        if(Input.GetKeyDown(KeyCode.F))
         {
             MakeList();
             InvokeRepeating("SpawnMonster",spawnTimer, spawnTimer);
@@ -81,9 +81,13 @@ public class SpawnLetras : MonoBehaviour
         {
             if (spawnedMonsters[x] == null)
             {
-                RandomCard();
                 // RandomCard must run first because it sets SpawnTest. After ten draws since
-                // MakeList it returns -1 and leaves SpawnTest as it was.
+                // MakeList it returns -1, so the pool is refilled and drawn from again.
+                if (RandomCard() == -1)
+                {
+                    MakeList();
+                    RandomCard();
+                }
                 GameObject NewMonster = Instantiate(monstersToSpawn[Random.Range(0, monstersToSpawn.Length)], RandomPosition(), SpawnsObjs[SpawnTest].transform.rotation);
                 spawnedMonsters[x] = NewMonster;
                 monsterCount++;
@@ -168,8 +172,9 @@ void OnTriggerExit2D(Collider2D other){
             Light[0].GetComponent<SFPolygon>().enabled = false;
             Light[1].GetComponent<SFPolygon>().enabled = false;
             Light[2].GetComponent<SFPolygon>().enabled = false;
-        // Destroyed objects leave null slots, which the refill check in Update counts as free.
-        Spawn = true;
+        // Closing the refill window and stopping the repeating spawn keeps the slots empty.
+        Spawn = false;
+        CancelInvoke("SpawnMonster");
         MakeList();
             for (int x = 0; x < spawnedMonsters.Length; x++)
             {

@@ -52,7 +52,7 @@ public class SpawnPresent : MonoBehaviour
             }
         }
         
-        if(Input.GetKey(KeyCode.F))
+        if(Input.GetKeyDown(KeyCode.F))
         {
             MakeList();
             InvokeRepeating("SpawnMonster",spawnTimer, spawnTimer);
@@ -75,9 +75,13 @@ public class SpawnPresent : MonoBehaviour
         {
             if (spawnedMonsters[x] == null)
             {
-                RandomCard();
                 // RandomCard sets SpawnTest before it is used as an index. Once all ten indices
-                // are drawn, SpawnTest keeps its last value.
+                // are drawn, the pool is refilled and drawn from again.
+                if (RandomCard() == -1)
+                {
+                    MakeList();
+                    RandomCard();
+                }
                 GameObject NewMonster = Instantiate(monstersToSpawn[Random.Range(0, monstersToSpawn.Length)], RandomPosition(), SpawnsObjs[SpawnTest].transform.rotation);
                 spawnedMonsters[x] = NewMonster;
                 monsterCount++;
@@ -151,7 +155,7 @@ void OnTriggerEnter2D(Collider2D other){
 void OnTriggerExit2D(Collider2D other){
     if(other.tag == "Player"){
         
-        Spawn = true;        MakeList();
+        Spawn = false;        CancelInvoke("SpawnMonster");        MakeList();
             for (int x = 0; x < spawnedMonsters.Length; x++)
             {
                 if (spawnedMonsters[x] != null)

@@ -92,7 +92,7 @@ public class GameTests
     }
 
     // Spawns one prefab clone every second at spawn points that don't repeat, up to the limit, while the
-    // player is inside; only music[audible] plays; leaving destroys them.
+    // player is inside; only music[audible] plays; leaving destroys them and no more come.
     static void AssertSpawnsWhilePlayerInside<T>(int audible) where T : MonoBehaviour, new()
     {
         T zone = Zone<T>();
@@ -115,6 +115,15 @@ public class GameTests
             Assert.Equal(i == audible ? 100 : 0, inspector.music[i].volume);
         }
         zone.gameObject.SendMessage("OnTriggerExit2D", player);
+        Assert.Empty(Live(inspector.spawnedMonsters));
+        PlayerLoop.Run(3);
+        Assert.Empty(Live(inspector.spawnedMonsters));
+        // Leaving before the limit is reached stops the spawning too.
+        inspector = Zone<T>();
+        inspector.gameObject.SendMessage("OnTriggerEnter2D", player);
+        PlayerLoop.Run(1.5f);
+        inspector.gameObject.SendMessage("OnTriggerExit2D", player);
+        PlayerLoop.Run(3);
         Assert.Empty(Live(inspector.spawnedMonsters));
     }
 
