@@ -13,7 +13,7 @@ public class PlayGame : MonoBehaviour
         
     }
 
-    IEnumerator WaitAndPrint(float waitTime){
+    IEnumerator WaitAndLoadGame(float waitTime){
         
 
         yield return new WaitForSeconds(waitTime);
@@ -24,7 +24,7 @@ public class PlayGame : MonoBehaviour
     /// Waits NextScene seconds, then loads build index 1. Each click starts another wait.
     /// </summary>
     public void clickbtn(){
-         coroutine = WaitAndPrint(NextScene);
+         coroutine = WaitAndLoadGame(NextScene);
         StartCoroutine(coroutine);
     }
 }

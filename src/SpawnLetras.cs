@@ -34,7 +34,7 @@ public class SpawnLetras : MonoBehaviour
     public float NextSpawn;
     void Start()
     {
-        coroutine = WaitAndPrint(NextSpawn);
+        coroutine = OpenRefillWindow(NextSpawn);
         StartCoroutine(coroutine);
         // This replaces any array set in the Inspector. Each slot holds at most one live spawn, so
         // monsterLimit is the cap.
@@ -139,7 +139,7 @@ public class SpawnLetras : MonoBehaviour
        /// Refills are allowed only during the first NextSpawn seconds. For example, with 5 the
        /// window closes 5 s after entering.
        /// </summary>
-       IEnumerator WaitAndPrint(float NextSpawn){
+       IEnumerator OpenRefillWindow(float NextSpawn){
 
         Spawn = true;
         yield return new WaitForSeconds(NextSpawn);
@@ -150,7 +150,7 @@ void OnTriggerEnter2D(Collider2D other){
     if(other.tag == "Player"){
         MakeList();
             InvokeRepeating("SpawnMonster",spawnTimer, spawnTimer);
-        coroutine = WaitAndPrint(NextSpawn);
+        coroutine = OpenRefillWindow(NextSpawn);
         StartCoroutine(coroutine);
         
         

@@ -30,7 +30,7 @@ public class SpawnPresent : MonoBehaviour
     public float NextSpawn;
     void Start()
     {
-        coroutine = WaitAndPrint(NextSpawn);
+        coroutine = OpenRefillWindow(NextSpawn);
         StartCoroutine(coroutine);
         // Overrides the Inspector array. monsterLimit is the number of slots and the cap on live
         // spawns.
@@ -131,7 +131,7 @@ public class SpawnPresent : MonoBehaviour
        /// <summary>
        /// Spawn stays true for NextSpawn seconds after each start.
        /// </summary>
-       IEnumerator WaitAndPrint(float NextSpawn){
+       IEnumerator OpenRefillWindow(float NextSpawn){
 
         Spawn = true;
         yield return new WaitForSeconds(NextSpawn);
@@ -142,7 +142,7 @@ void OnTriggerEnter2D(Collider2D other){
     if(other.tag == "Player"){
         MakeList();
             InvokeRepeating("SpawnMonster",spawnTimer, spawnTimer);
-        coroutine = WaitAndPrint(NextSpawn);
+        coroutine = OpenRefillWindow(NextSpawn);
         StartCoroutine(coroutine);
         
         // Only index 0 is left audible. Needs three sources.
